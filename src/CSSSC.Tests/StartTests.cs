@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 using Xunit;
 
 namespace CSSSC.Tests
@@ -8,12 +7,11 @@ namespace CSSSC.Tests
         [Fact]
         public void MainWindowLoadsItsArt()
         {
-            Application.EnableVisualStyles();
-            Application.SetCompatibleTextRenderingDefault(false);
-            using (var form = new Form1())
+            using (var app = new App())
             {
-                Assert.NotNull(form.BackgroundImage);
-                Assert.NotNull(form.Icon);
+                app.Start();
+                Assert.NotNull(app.Ui(() => app.Form.BackgroundImage));
+                Assert.NotNull(app.Ui(() => app.Form.Icon));
             }
         }
     }

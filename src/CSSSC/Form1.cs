@@ -209,7 +209,7 @@ namespace CSSSC
         private async Task checkVersion()
         {
             string cur_path = System.AppDomain.CurrentDomain.FriendlyName;
-            string rem_path = "https://updates.example/CSSOSkinPacks/CSSSC.exe";
+            string rem_path = Properties.Settings.Default.UpdateUrl;
             int cur_size = (int)new FileInfo(cur_path).Length;
             int rem_size = GetFileSize(rem_path);
             if (cur_size != rem_size)
@@ -236,7 +236,7 @@ namespace CSSSC
         public async Task loadjson()
         {
             skins.Clear();
-                string res = await GetSkins("https://addons.example/apps/getAddons.php");
+                string res = await GetSkins(Properties.Settings.Default.AddonsUrl);
                 setState("Обработка", 50);
                 JArray o = JsonConvert.DeserializeObject<JArray>(res);
                 for (int i = 0;i < o.Count();i++)
