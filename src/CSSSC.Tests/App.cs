@@ -53,12 +53,14 @@ namespace CSSSC.Tests
             var settings = (ApplicationSettingsBase)typeof(Form1).Assembly.GetType("CSSSC.Properties.Settings").GetProperty("Default").GetValue(null);
             settings["AddonsUrl"] = Url + "apps/getAddons.php";
             settings["UpdateUrl"] = Url + "CSSOSkinPacks/CSSSC.exe";
+            // The last start's window may still be listed for a moment after it closed.
+            var before = Application.OpenForms.OfType<Form1>().ToList();
             runs.Add(() =>
             {
                 try { typeof(Form1).Assembly.EntryPoint.Invoke(null, null); }
                 finally { closed.Set(); }
             });
-            Form = WaitFor(() => Application.OpenForms.OfType<Form1>().FirstOrDefault(f => f.IsHandleCreated));
+            Form = WaitFor(() => Application.OpenForms.OfType<Form1>().FirstOrDefault(f => f.IsHandleCreated && !before.Contains(f)));
             WaitState("Список паков успешно загружен!");
         }
 
@@ -67,6 +69,9 @@ namespace CSSSC.Tests
         public void Ui(Action act) => Form.Invoke(act);
 
         public T Find<T>(string name) where T : Control => Ui(() => (T)Form.Controls.Find(name, true)[0]);
+
+        // Clicks without waiting, since the click may open a message box.
+        public void Click(string button) => Form.BeginInvoke((Action)(() => Find<Button>(button).PerformClick()));
 
         public string State => Ui(() => Find<Label>("currentState").Text);
 
@@ -78,11 +83,12 @@ namespace CSSSC.Tests
         // Cancel, and gives the box's message, or the dialog's title.
         public string CloseDialog()
         {
-            Form dialog = WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is Form1) && f.IsHandleCreated));
+            Form dialog = WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is Form1) && f.Visible));
             var message = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
             string text = (string)dialog.Invoke((Func<string>)(() => (string)message?.GetValue(dialog) ?? dialog.Text));
             dialog.Invoke((Action)dialog.Close);
-            WaitFor(() => dialog.IsDisposed || !dialog.Visible ? dialog : null);
+            // Its handle goes once its modal loop has ended; a window closed inside that loop would end it.
+            WaitFor(() => dialog.IsHandleCreated ? null : dialog);
             return text;
         }
 
