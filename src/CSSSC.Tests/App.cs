@@ -18,7 +18,7 @@ namespace CSSSC.Tests
     public sealed class App : IDisposable
     {
         public readonly string Store = Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "addons"));
-        public readonly string Url;
+        private readonly string Url;
         public Form1 Form;
         private readonly AddonServer.AddonServer server;
         private readonly ManualResetEventSlim closed = new ManualResetEventSlim();
@@ -69,6 +69,8 @@ namespace CSSSC.Tests
         public void Ui(Action act) => Form.Invoke(act);
 
         public T Find<T>(string name) where T : Control => Ui(() => (T)Form.Controls.Find(name, true)[0]);
+
+        public void Select(int pack) => Ui(() => Find<ListBox>("skinsList").SelectedIndex = pack);
 
         // Clicks without waiting, since the click may open a message box.
         public void Click(string button) => Form.BeginInvoke((Action)(() => Find<Button>(button).PerformClick()));

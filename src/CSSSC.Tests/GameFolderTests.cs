@@ -20,8 +20,6 @@ namespace CSSSC.Tests
 
         private static void Keep(string game) => Registry.CurrentUser.CreateSubKey("CSSOSC").SetValue("gameDirpath", game);
 
-        private static void Select(App app, int pack) => app.Ui(() => app.Find<ListBox>("skinsList").SelectedIndex = pack);
-
         private static string Action(App app) => app.Ui(() => app.Find<Button>("main_action").Text);
 
         [Fact]
@@ -31,7 +29,7 @@ namespace CSSSC.Tests
             {
                 string game = KeepGame(app);
                 app.Start();
-                Select(app, 0);
+                app.Select(0);
                 Assert.Equal("Скачать и установить", Action(app));
                 app.Click("main_action");
                 app.WaitState("Пак установлен!");
@@ -48,7 +46,7 @@ namespace CSSSC.Tests
                 string pack = Path.Combine(KeepGame(app), "csso/custom/awp_asiimov");
                 Directory.CreateDirectory(Path.Combine(pack, "materials"));
                 app.Start();
-                Select(app, 1);
+                app.Select(1);
                 Assert.Equal("Удалить", Action(app));
                 app.Click("main_action");
                 Assert.Equal("Пак удалён", app.CloseDialog());
@@ -69,7 +67,7 @@ namespace CSSSC.Tests
                     zip.PutNextEntry(new ZipEntry("../evil.txt"));
                 }
                 app.Start();
-                Select(app, 0);
+                app.Select(0);
                 app.Click("main_action");
                 app.WaitState("Ошибка распаковки");
                 Assert.False(File.Exists(Path.Combine(game, "csso/evil.txt")));
@@ -85,7 +83,7 @@ namespace CSSSC.Tests
                 KeepGame(app);
                 File.Delete(Path.Combine(app.Store, "packs/ak47_redline.zip"));
                 app.Start();
-                Select(app, 0);
+                app.Select(0);
                 app.Click("main_action");
                 app.WaitState("Ошибка загрузки");
             }
@@ -104,7 +102,7 @@ namespace CSSSC.Tests
                 if (fault == "no csso") Directory.Delete(Path.Combine(game, "csso"));
                 if (fault == "no hl2.exe") File.Delete(Path.Combine(game, "hl2.exe"));
                 app.Start();
-                Select(app, 0);
+                app.Select(0);
                 app.Click("main_action");
                 Assert.Equal("Необходимо выбрать папку с игрой", app.CloseDialog());
                 Assert.Equal("Browse For Folder", app.CloseDialog()); // Mono's folder dialog

@@ -60,7 +60,7 @@ namespace CSSSC.Tests
             using (var app = new App())
             {
                 app.Start();
-                app.Ui(() => app.Find<ListBox>("skinsList").SelectedIndex = 1);
+                app.Select(1);
                 var preview = app.Find<PictureBox>("previewIMG");
                 App.WaitFor(() => app.Ui(() => preview.Image));
                 Assert.Equal(64, app.Ui(() => preview.Image.Width));
