@@ -20,7 +20,7 @@ namespace CSSSC.Tests
         public readonly string Store = Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "addons"));
         private readonly string Url;
         public Form1 Form;
-        private readonly AddonServer.AddonServer server;
+        public readonly AddonServer.AddonServer Server;
         private readonly ManualResetEventSlim closed = new ManualResetEventSlim();
 
         // Mono's WindowsFormsSynchronizationContext posts to the first thread that ran a window,
@@ -40,15 +40,13 @@ namespace CSSSC.Tests
             free.Start();
             Url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
             free.Stop();
-            // The program compares its own exe, found by the domain's name in the working folder.
-            string exe = typeof(Form1).Assembly.Location;
+            // The program's working folder is not its exe's folder.
             Environment.CurrentDirectory = Copy(null);
-            File.Copy(exe, AppDomain.CurrentDomain.FriendlyName);
-            server = new AddonServer.AddonServer(Url, Store, published ?? exe);
-            server.Start();
+            Server = new AddonServer.AddonServer(Url, Store, published ?? typeof(Form1).Assembly.Location);
+            Server.Start();
         }
 
-        public void Start()
+        public void Start(string state = "Список паков успешно загружен!")
         {
             var settings = (ApplicationSettingsBase)typeof(Form1).Assembly.GetType("CSSSC.Properties.Settings").GetProperty("Default").GetValue(null);
             settings["AddonsUrl"] = Url + "apps/getAddons.php";
@@ -61,7 +59,7 @@ namespace CSSSC.Tests
                 finally { closed.Set(); }
             });
             Form = WaitFor(() => Application.OpenForms.OfType<Form1>().FirstOrDefault(f => f.IsHandleCreated && !before.Contains(f)));
-            WaitState("Список паков успешно загружен!");
+            WaitState(state);
         }
 
         public T Ui<T>(Func<T> get) => (T)Form.Invoke(get);
@@ -112,7 +110,7 @@ namespace CSSSC.Tests
                 Ui(() => Form.Close());
                 closed.Wait();
             }
-            server.Stop();
+            Server.Stop();
         }
 
         private static string Copy(string from)

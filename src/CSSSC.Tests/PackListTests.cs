@@ -22,6 +22,18 @@ namespace CSSSC.Tests
         }
 
         [Fact]
+        public void StartWithoutTheServerTellsOfTheErrorAndLetsRefresh()
+        {
+            using (var app = new App())
+            {
+                app.Server.Stop();
+                app.Start("Ошибка загрузки");
+                Assert.True(app.Ui(() => app.Find<Button>("updatebut").Enabled));
+                Assert.Empty(Listed(app));
+            }
+        }
+
+        [Fact]
         public void RefreshShowsAPackAddedAfterTheStart()
         {
             using (var app = new App())

@@ -124,8 +124,8 @@ namespace CSSSC
             else
             {
                 gameDir = skey.GetValue("gameDirpath").ToString();
-                skey.Close();
             }
+            skey?.Close();
         }
         private async void Form1_Load(object sender, EventArgs e)
         {
@@ -203,12 +203,16 @@ namespace CSSSC
             };
             filterBox.Items.AddRange(items);
             loadData();
-            await Task.Run(() => checkVersion());
+            try
+            {
+                await Task.Run(() => checkVersion());
+            }
+            catch (System.Exception) { }
         }
 
         private async Task checkVersion()
         {
-            string cur_path = System.AppDomain.CurrentDomain.FriendlyName;
+            string cur_path = System.Reflection.Assembly.GetExecutingAssembly().Location;
             string rem_path = Properties.Settings.Default.UpdateUrl;
             int cur_size = (int)new FileInfo(cur_path).Length;
             int rem_size = GetFileSize(rem_path);
@@ -228,8 +232,15 @@ namespace CSSSC
             skinsList.Items.Clear();
             toggleTool(false);
             setState("Загрузка...", 1);
-            await loadjson();
-            setState("Список паков успешно загружен!", 100);
+            try
+            {
+                await loadjson();
+                setState("Список паков успешно загружен!", 100);
+            }
+            catch (System.Exception)
+            {
+                setState("Ошибка загрузки", 0);
+            }
             updatebut.Enabled = true;
         }
 
@@ -256,8 +267,7 @@ namespace CSSSC
 
         public async Task<string> GetSkins(string url)
         {
-            HttpClient httpClient = new HttpClient();
-            var data = await httpClient.GetStringAsync(url);
+            var data = await client.GetStringAsync(url);
             return data;
         }
 
@@ -374,6 +384,7 @@ namespace CSSSC
                 CheckDir();
 
 
+                myWebClient.DownloadProgressChanged -= new DownloadProgressChangedEventHandler(DownloadProgressCallback);
                 myWebClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(DownloadProgressCallback);
                 
 
@@ -498,8 +509,8 @@ namespace CSSSC
             {
                 try
                 {
-                    int delta = (int)((float)downloaded / (float)filesize * 40);
                     downloaded = (int)new FileInfo(filepath).Length;
+                    int delta = (int)((float)downloaded / (float)filesize * 40);
                     string state = "Загрузка: " + (downloaded / 1024).ToString() + "/" + (filesize / 1024).ToString();
                     setState(state, (byte)(20 + delta));
                 }
