@@ -75,8 +75,7 @@ namespace CSSSC
                 {
                     var client = new WebClient();
                     var stream = new MemoryStream(await client.DownloadDataTaskAsync(image));
-                    var bitmap = new Bitmap(stream);
-                    IMG = bitmap;
+                    IMG = new Bitmap(stream);
                     pic_loaded = true;
                 }
           
@@ -254,7 +253,7 @@ namespace CSSSC
                 {
                     int id0 = 0;
                     int.TryParse(o[i]["id"].ToString(), out id0);
-                    AddonInfo info = new AddonInfo(id0, (o[i]["name"].ToString()).Clone() as string, o[i]["author"].ToString(), o[i]["desc"].ToString(), o[i]["link"].ToString(), o[i]["image"].ToString(), o[i]["path"].ToString(), o[i]["type"].ToString());
+                    AddonInfo info = new AddonInfo(id0, o[i]["name"].ToString(), o[i]["author"].ToString(), o[i]["desc"].ToString(), o[i]["link"].ToString(), o[i]["image"].ToString(), o[i]["path"].ToString(), o[i]["type"].ToString());
                     
                         skins.Add(info);
                         filterList(0);
@@ -267,8 +266,7 @@ namespace CSSSC
 
         public async Task<string> GetSkins(string url)
         {
-            var data = await client.GetStringAsync(url);
-            return data;
+            return await client.GetStringAsync(url);
         }
 
         private static bool IsInsideFolder(string baseDir, string relative)
@@ -455,7 +453,7 @@ namespace CSSSC
             try
             {
 
-                previewIMG.Image = (Bitmap)await skins[index].GetImage();
+                previewIMG.Image = await skins[index].GetImage();
                 previewIMG.SizeMode = PictureBoxSizeMode.StretchImage;
             }
             catch (System.Exception error)
@@ -510,13 +508,13 @@ namespace CSSSC
                 try
                 {
                     downloaded = (int)new FileInfo(filepath).Length;
-                    int delta = (int)((float)downloaded / (float)filesize * 40);
+                    int delta = (int)((float)downloaded / filesize * 40);
                     string state = "Загрузка: " + (downloaded / 1024).ToString() + "/" + (filesize / 1024).ToString();
                     setState(state, (byte)(20 + delta));
                 }
                 catch (Exception exc)
                 {
-                    setState("Загрузка...", (byte)(20));
+                    setState("Загрузка...", 20);
                 }
             }
         }
@@ -570,8 +568,7 @@ namespace CSSSC
 
         private void filterBox_SelectedIndexChanged(object sender, EventArgs e)
         {
-            int selected = filterBox.SelectedIndex;
-            filterList(selected);
+            filterList(filterBox.SelectedIndex);
         }
     }
 }
